@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ChangeOrientation : MonoBehaviour {
+	public Text t;
+
+	// Use this for initialization
+	void Start () {
+	}
+
+	void OnRectTransformDimensionsChange() {
+		t.text = "he rotado";
+	}
+}
