@@ -153,8 +153,8 @@ namespace UnityEngine
             if (g == null) { return false; }
             foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList())
             {
-                if (value == null) { Call(b, method); }
-                else if (Has(b, method, 1)) { Call(b, method, value); }
+                if (Has(b, method, 1)) { Call(b, method, value ?? string.Empty); }
+                else if (Has(b, method, 0)) { Call(b, method); }
             }
             return true;
         }

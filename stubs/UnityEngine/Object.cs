@@ -107,6 +107,11 @@ namespace UnityEngine
             return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        }
+
         public T AddComponent<T>() where T : Component
         {
             T c = (T)Activator.CreateInstance(typeof(T), true);
