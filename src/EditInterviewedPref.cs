@@ -65,8 +65,11 @@ public class EditInterviewedPref : MonoBehaviour
                 Invoke("ResetTextError", 3f);
             }
         }
-        // This assignment runs either way, so the email is saved even when the check above fails.
-        i.interviewed.email = ifEmail.text.Trim();
+        else
+        {
+            // An empty field clears the email; a failed check above keeps the stored one.
+            i.interviewed.email = s;
+        }
         if (tGenderMale.isOn)
         {
             i.interviewed.gender = false;

@@ -18,6 +18,7 @@ public class Logic_Test9 : lg {
 	private float outTouchTimes;
 	private float totalTouchTimes;
 	private bool valChange;
+	private float lastPosition;
 
 	/// <summary>
 	/// Snap points for four screens, about 0.33 apart.
@@ -81,9 +82,8 @@ public class Logic_Test9 : lg {
 		if (ended)
 			return;
 		
-		// lastPosition is always the first screen, so slideScreen counts every snap that ends on
-		// screens 2 to 4, even onto the screen already shown.
-		float lastPosition = barPositions[0];
+		// lastPosition keeps the screen of the last snap (the first screen at the start), so
+		// slideScreen counts only a snap onto another screen.
 		// Each window is 0.16 either side of a point: 0.40 snaps to 0.33, 0.90 to 1, and 0.10 to
 		// 0.
 		if (sR.horizontalNormalizedPosition > (barPositions[1]-0.16f) && sR.horizontalNormalizedPosition < (barPositions[1]+0.16f)) {
@@ -97,6 +97,7 @@ public class Logic_Test9 : lg {
 		}
 		if (lastPosition != sR.horizontalNormalizedPosition) {
 			slideScreen++;
+			lastPosition = sR.horizontalNormalizedPosition;
 		}
 	}
 
