@@ -21,7 +21,7 @@ public class AppServer
     public readonly JsonArray Users = new JsonArray();
     readonly JsonObject catalogue = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "apps.json"))).AsObject();
     readonly WebApplication app;
-    int nextId = 1;
+    long nextId = 1;
 
     public static void Main(string[] args)
     {
@@ -98,7 +98,7 @@ public class AppServer
         JsonObject user = User(email);
         if ((string)body["flag"] != "NO")
         {
-            return user != null && (string)user["Password"] == (string)body["password"] ? user.DeepClone() : string.Empty;
+            return user != null && (string)user["Password"] == (string)body["password"] ? (object)user.DeepClone() : string.Empty;
         }
         if (user != null) { return string.Empty; }
         user = new JsonObject

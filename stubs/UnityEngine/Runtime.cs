@@ -117,29 +117,17 @@ namespace UnityEngine
     /// <summary>Kept as JSON in a file in the persistent data folder.</summary>
     public static class PlayerPrefs
     {
-        static string loadedFrom;
-        static Dictionary<string, object> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        static Dictionary<string, object> Values
-        {
-            get
-            {
-                string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-                if (loadedFrom != file)
-                {
-                    loadedFrom = file;
-                    values = File.Exists(file)
-                        ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file))
-                        : new Dictionary<string, object>();
-                }
-                return values;
-            }
-        }
+        static Dictionary<string, object> Values => File.Exists(FilePath)
+            ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
+            : new Dictionary<string, object>();
 
         static void Set(string key, object value)
         {
-            Values[key] = value;
-            File.WriteAllText(loadedFrom, JsonConvert.SerializeObject(values));
+            Dictionary<string, object> values = Values;
+            values[key] = value;
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(values));
         }
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
