@@ -79,7 +79,7 @@ public sealed class App
 
     public string Show() => Do("show");
 
-    public string Text(string path) => Player.Resolve(path).GetComponent<Text>().text;
+    public string Text(string path) => Player.Resolve(path).GetComponent<Text>()?.text ?? Player.Resolve(path).GetComponent<InputField>().text;
 
     public bool Active(string path) => Player.Resolve(path)?.activeInHierarchy == true;
 
