@@ -106,7 +106,7 @@ public sealed class App
     /// <summary>A file in the data folder; a .wav one holds a tiny WAVE header.</summary>
     public string File(string name)
     {
-        string path = Path.Combine(Folder, name);
+        string path = Path.Combine(Directory.CreateDirectory(Folder).FullName, name);
         System.IO.File.WriteAllText(path, name.EndsWith(".wav") ? "RIFF\0\0\0\0WAVEfmt " : "picture");
         return path;
     }

@@ -21,6 +21,7 @@ public class StartupTests
         app.Do("wait 0.1", "click CdeCanvas/bSettings", "wait 0.02");
         Assert.Equal("English", app.Text("CdeCanvas/settingsPanel/tLanguage"));
         Assert.Equal("Turn the tablet to check the screen", app.Text("CdeCanvas/settingsPanel/tRotation"));
+        Assert.Equal("Localized text not found", LocalizationManager.instance.GetLocalizedValue("NO SUCH KEY"));
         app = new App(online: false, lang: "fr_FR.UTF-8");
         app.Do("wait 0.1", "click CdeCanvas/bSettings", "wait 0.02");
         Assert.Equal("French", app.Text("CdeCanvas/settingsPanel/tLanguage"));

@@ -1,0 +1,59 @@
+using Xunit;
+
+public class ResultsTests
+{
+    const string Row = "ResultsCanvas/tablesParent/COM/content/appPref(Clone)";
+    const string First = Row + "#1";
+
+    [Fact]
+    public void Results_show_the_recommended_apps_by_category()
+    {
+        App app = new App();
+        app.OpenCase();
+        app.Do("click TopCanvas/bResults", "wait 0.02");
+        Assert.Equal("COMUNICADOR", app.Text("ResultsCanvas/tCategory"));
+        string screen = app.Show();
+        Assert.Contains(Row + "/tName: Text \"Talk Board\"", screen);
+        Assert.Contains(Row + "/tPriceAndCoin: Text \"4.50 USD\"", screen);
+        Assert.Contains(Row + "/tLanguages: Text \"es, en, fr\"", screen);
+        Assert.True(app.Active(First + "/starsParent/star2"));
+        Assert.False(app.Active(First + "/starsParent/star3"));
+        Assert.Equal((false, true), (app.Active(First + "/logosParent/Android"), app.Active(First + "/logosParent/Apple")));
+        app.Do("click " + First);
+        Assert.Equal("Talk Board", app.Text("ResultsCanvas/appInfoPanel/tName"));
+        app.Do("click ResultsCanvas/appInfoPanel/bClose", "click ResultsCanvas/bNext");
+        Assert.Equal(("AGENDA", false, true), (app.Text("ResultsCanvas/tCategory"), app.Active("ResultsCanvas/tablesParent/COM"), app.Active("ResultsCanvas/tablesParent/AGE")));
+
+        App.Online(false);
+        app.Do("click TopCanvas/bList", "click CdeCanvas/bAdd", "click CdeCanvas/contentPanel/cdePref(Clone)#2", "click TopCanvas/bResults", "wait 0.02");
+        Assert.False(app.Active(Row));
+    }
+
+    [Fact]
+    public void Categories_stop_at_both_ends()
+    {
+        App app = new App();
+        app.OpenCase();
+        app.Do("click TopCanvas/bResults", "click ResultsCanvas/bPrev");
+        Assert.Equal("COMUNICADOR", app.Text("ResultsCanvas/tCategory"));
+        for (int i = 0; i < 9; i++) { app.Do("click ResultsCanvas/bNext"); }
+        Assert.Equal("EMOCIONES", app.Text("ResultsCanvas/tCategory"));
+        Assert.True(app.Active("ResultsCanvas/tablesParent/EMO"));
+    }
+
+    [Fact]
+    public void Score_thresholds_and_language_list()
+    {
+        App app = new App();
+        app.OpenCase();
+        app.Do("click TopCanvas/bResults");
+        AppPref pref = Player.Resolve(First).GetComponent<AppPref>();
+        foreach ((double score, int stars) in new[] { (0.41, 5), (0.4, 4), (0.21, 4), (0.2, 3), (0.01, 3), (0, 2), (-0.14, 2), (-0.16, 1), (-0.29, 1), (-0.31, 0) })
+        {
+            Assert.Equal(stars, pref.GetScore(score));
+        }
+        Assert.Equal("", app.Text("ResultsCanvas/tablesParent/COM/content/appPref(Clone)#2/tLanguages"));
+        pref.SetApp(Player.Resolve("ResultsCanvas").GetComponent<E0_UI_Results>(), new AppsData { Name = "X", Languages = ",es,,en,", Platforms = "", Score = 0 });
+        Assert.Equal("es, en", app.Text(First + "/tLanguages"));
+    }
+}
