@@ -71,7 +71,7 @@ public static class Scenes
         foreach (Toggle t in toggles) { t.group = group; }
     }
 
-    static T Labelled<T>(T text, string key) where T : Text
+    static Text Labelled(Text text, string key)
     {
         C<LocalizedText>(text.gameObject).key = key;
         return text;

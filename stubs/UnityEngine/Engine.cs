@@ -127,7 +127,7 @@ namespace UnityEngine
         /// <summary>Calls a script method by name; an exception is logged, as Unity does.</summary>
         public static object Call(object target, string name, params object[] args)
         {
-            MethodInfo m = Find(target.GetType(), name, args.Length) ?? (args.Length == 0 ? null : Find(target.GetType(), name, 0));
+            MethodInfo m = Find(target.GetType(), name, args.Length);
             if (m == null) { return null; }
             try
             {
