@@ -25,8 +25,16 @@ public static class Player
     {
         Start(args.Length > 0 ? args[0] : "Startup");
         string line;
-        while ((line = Console.ReadLine()) != null && Execute(line, Console.Out))
+        while ((line = Console.ReadLine()) != null)
         {
+            try
+            {
+                if (!Execute(line, Console.Out)) { break; }
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                Console.WriteLine("Bad command: " + line);
+            }
         }
     }
 

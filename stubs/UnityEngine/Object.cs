@@ -181,7 +181,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             object routine = Engine.Call(this, methodName, value);
-            return routine is IEnumerator e ? StartCoroutine(e) : null;
+            if (routine is IEnumerator e) { return StartCoroutine(e); }
+            Debug.Log("Coroutine '" + methodName + "' couldn't be started!");
+            return null;
         }
 
         public static void print(object message)
