@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -62,8 +61,6 @@ public class AppServer
     }
 
     public string Url => app.Urls.First();
-
-    public Task Stop() => app.StopAsync();
 
     /// <summary>A handler's answer: a JSON node, "" for an empty body, or null for an error status.</summary>
     void Put(string name, Func<JsonObject, object> handler)

@@ -26,7 +26,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public float waitUntil;
-            public Coroutine handle = new Coroutine();
         }
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -170,7 +169,7 @@ namespace UnityEngine
             r.stack.Push(e);
             routines.Add(r);
             Step(r);
-            return r.handle;
+            return new Coroutine();
         }
 
         static void Step(Routine r)
@@ -201,7 +200,6 @@ namespace UnityEngine
                 r.waitUntil = current is WaitForSeconds w ? Time.time + w.seconds : 0;
                 return;
             }
-            r.handle.done = true;
             routines.Remove(r);
         }
 
@@ -391,7 +389,6 @@ namespace UnityEngine
 
     public class Coroutine
     {
-        internal bool done;
     }
 
     public class WaitForSeconds

@@ -79,10 +79,6 @@ namespace UnityEngine
         internal bool active = true;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -160,8 +156,6 @@ namespace UnityEngine
                 Engine.Reconcile(go);
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -184,11 +178,6 @@ namespace UnityEngine
             if (routine is IEnumerator e) { return StartCoroutine(e); }
             Debug.Log("Coroutine '" + methodName + "' couldn't be started!");
             return null;
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
