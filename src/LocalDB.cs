@@ -28,11 +28,19 @@ public static class LocalDB
         return command;
     }
 
+    // The database file whose tables are known to exist.
+    private static string created;
+
     private static SqliteConnection Open()
     {
-        SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(Application.persistentDataPath, "local.db"));
+        string file = Path.Combine(Application.persistentDataPath, "local.db");
+        SqliteConnection connection = new SqliteConnection("Data Source=" + file);
         connection.Open();
-        Command(connection, schema, new object[0]).ExecuteNonQuery();
+        if (created != file)
+        {
+            Command(connection, schema, new object[0]).ExecuteNonQuery();
+            created = file;
+        }
         return connection;
     }
 
