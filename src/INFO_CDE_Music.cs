@@ -31,6 +31,7 @@ public class INFO_CDE_Music : MonoBehaviour {
 			mAudio = new NativeMusicPicker.Audio ();
 		}
 
+		unsubscribeFromEvents();
 		NativeMusicPicker mNativeMusicPicker = FindObjectOfType<NativeMusicPicker>();
 	
 		mNativeMusicPicker.AudioReadyEvent += OnAudioReady;
@@ -56,8 +57,9 @@ public class INFO_CDE_Music : MonoBehaviour {
 	void continuePlaying(){}
 
 	public void OnAudioPathReady(string path){
-		// The path is stored on cCs and the info view is rebuilt to show it.
+		// The path is stored on cCs and in its row, and the info view is rebuilt to show it.
 		E0_Logic_Main.cCs.music = path;
+		E0_Logic_Main.cCs.updateDB();
 		lm.StateInfo ();
 	}
 

@@ -73,6 +73,7 @@ public class PickMultiple : MonoBehaviour {
 			PlayPause();
 		}
 
+		unsubscribeFromEvents();
 		NativeMusicPicker nmp = GameObject.FindObjectOfType<NativeMusicPicker>();
 		nmp.AudioReadyEvent += OnAudioReady;
 		nmp.AudioErrorEvent += OnAudioProccessErrorEvent;

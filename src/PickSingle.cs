@@ -37,12 +37,7 @@ public class PickSingle : MonoBehaviour {
 			PlayPause();
 		}
 
-		if (mAudio.GetAudioClip() != null)
-		{
-			mAudio.Unload();
-			mAudio = new NativeMusicPicker.Audio();
-		}
-
+		unsubscribeFromEvents();
 		NativeMusicPicker nmp = GameObject.FindObjectOfType<NativeMusicPicker>();
 		nmp.AudioReadyEvent += OnAudioReady;
 		nmp.AudioErrorEvent += OnAudioProccessErrorEvent;
@@ -79,6 +74,11 @@ public class PickSingle : MonoBehaviour {
 
 	public void OnAudioReady(NativeMusicPicker.Audio audio)
 	{
+		if (mAudio.GetAudioClip() != null)
+		{
+			mAudio.Unload();
+			mAudio = new NativeMusicPicker.Audio();
+		}
 		this.mAudio = audio;
 
 		AudioName.text = mAudio.GetFileName();

@@ -102,19 +102,22 @@ public class CaseStudyTests
     }
 
     [Fact]
-    public void Music_from_the_picker_is_loaded_and_plays_three_seconds()
+    public void Music_from_the_picker_is_loaded_kept_and_plays_three_seconds()
     {
         App app = new App();
         app.OpenCase();
         Assert.Contains("InfoCanvas: AudioSource playing cancionfondo", app.Do("click InfoCanvas/bPlayMusic", "show"));
         Assert.Contains("AndroidJava: si.zanozbot.nativemusicpicker.MainActivity.ChooseAudioFile", app.Do("click InfoCanvas/bSearchMusic"));
-        string song = app.File("song.wav");
-        app.Do("send NativeMusicPicker ChooseAudioFileCallback " + song, "wait 0.04", "click InfoCanvas/bPlayMusic");
-        Assert.Equal(song, E0_Logic_Main.cCs.music);
-        Assert.Contains("InfoCanvas: AudioSource playing song", app.Show());
-        app.Do("wait 3");
-        Assert.DoesNotContain("AudioSource playing", app.Show());
         app.Do("send NativeMusicPicker ChooseAudioFileCallback " + app.Folder + "/missing.wav", "wait 0.04");
         Assert.Equal("The music could not be read", app.Text("InfoCanvas/tError"));
+        string song = app.File("song.wav");
+        app.Do("click InfoCanvas/bSearchMusic", "send NativeMusicPicker ChooseAudioFileCallback " + song, "wait 0.04");
+        App restart = new App(folder: app.Folder);
+        restart.Do("wait 0.1", "click CdeCanvas/contentPanel/cdePref(Clone)", "wait 0.04", "click InfoCanvas/bPlayMusic");
+        Assert.Equal(song, E0_Logic_Main.cCs.music);
+        Assert.Contains("InfoCanvas: AudioSource playing song", restart.Show());
+        restart.Do("wait 3");
+        Assert.DoesNotContain("AudioSource playing", restart.Show());
+        Assert.Equal(song, (string)app.ServerCases()[0]["Music"]);
     }
 }

@@ -13,7 +13,7 @@ public class MusicPickerTests
         Assert.Contains("Picker: AudioSource playing song", app.Show());
         Assert.Contains("java.lang.String.new(Pause)", app.Do("click bPlay"));
         Assert.DoesNotContain("AudioSource playing", app.Show());
-        app.Do("send NativeMusicPicker AudioFileErrorCallback Audio type not supported.");
+        app.Do("click bPick", "send NativeMusicPicker ChooseAudioFileCallback " + app.File("notes.txt"), "wait 0.02");
         Assert.Equal("Audio type not supported.", app.Text("AudioName"));
         app.Do("wait 4");
         Assert.Equal("song.wav", app.Text("AudioName"));
@@ -23,7 +23,8 @@ public class MusicPickerTests
     public void Pick_multiple_goes_round_the_songs()
     {
         App app = new App(scene: "PickMultiple");
-        app.Do("wait 0.02", "click bPick", "send NativeMusicPicker NumberOfAudioFilesPickedCallback 2",
+        app.Do("wait 0.02", "click bPick", "send NativeMusicPicker ChooseAudioFileCallback " + app.File("zero.wav"), "wait 0.02");
+        app.Do("click bPick", "send NativeMusicPicker NumberOfAudioFilesPickedCallback 2",
             "send NativeMusicPicker ChooseAudioFileCallback " + app.File("one.wav"), "send NativeMusicPicker ChooseAudioFileCallback " + app.File("two.wav"), "wait 0.04");
         Assert.Equal("one.wav", app.Text("AudioName"));
         app.Do("click bNext");
