@@ -265,9 +265,9 @@ public static class Scenes
         C<Text>("tLanguages", appPref);
         C<Image>("iAppIcon", appPref);
         GameObject stars = O("starsParent", appPref);
-        for (int i = 0; i < 5; i++) { O("star" + i, stars, false); }
+        for (int i = 0; i < 5; i++) { C<Image>("star" + i, stars, false); }
         GameObject logos = O("logosParent", appPref);
-        foreach (string platform in new[] { "Windows", "Android", "Apple" }) { O(platform, logos, false); }
+        foreach (string platform in new[] { "Windows", "Android", "Apple" }) { C<Image>(platform, logos, false); }
         GameObject appInfoPanel = O("appInfoPanel", resultsCanvas, false);
         C<AppInfoPanel>(appInfoPanel);
         foreach (string label in new[] { "tName", "tLanguages", "tDevices", "tDesc", "tAp", "tAn" }) { C<Text>(label, appInfoPanel); }
@@ -330,6 +330,7 @@ public static class Scenes
         {
             Logic_Test11 photos = C<Logic_Test11>(logic);
             photos.aS = audio;
+            audio.clip = Resources.Load<AudioClip>("bip");
             C<RawImage>("Image", null);
             Tap(back, photos.BackToMainScene);
             return;

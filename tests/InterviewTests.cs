@@ -56,7 +56,7 @@ public class InterviewTests
         const string form = "InterviewCanvas/contentPanelInterviewed/interviewedPref(Clone)";
         app.Do("click TopCanvas/bInterviews");
         Assert.Equal("Madre", app.Text(form + "/tRol"));
-        Assert.Contains("Entrevistas/es_ES/family_ES.html (200)", app.Do("click " + form, "wait 0.04"));
+        Assert.Contains("Entrevistas/es_ES/family_ES.html (200)", app.Do("click " + form));
         Assert.Equal("MA", app.Text("InterviewCanvas/interviewUI/tName"));
         app.Do("set UniWebView {\"q1\":\"It's \\\"words\\\"\\nand signs\"}", "click InterviewCanvas/interviewUI/bClose", "wait 0.02");
         Assert.False(app.Active("InterviewCanvas/interviewUI"));

@@ -16,9 +16,10 @@ public class ResultsTests
         Assert.Contains(Row + "/tName: Text \"Talk Board\"", screen);
         Assert.Contains(Row + "/tPriceAndCoin: Text \"4.50 USD\"", screen);
         Assert.Contains(Row + "/tLanguages: Text \"es, en, fr\"", screen);
-        Assert.True(app.Active(First + "/starsParent/star2"));
-        Assert.False(app.Active(First + "/starsParent/star3"));
-        Assert.Equal((false, true), (app.Active(First + "/logosParent/Android"), app.Active(First + "/logosParent/Apple")));
+        Assert.Contains(Row + "/starsParent/star2: Image", screen);
+        Assert.DoesNotContain(Row + "/starsParent/star3", screen);
+        Assert.Contains(Row + "/logosParent/Apple: Image", screen);
+        Assert.DoesNotContain(Row + "/logosParent/Android", screen);
         app.Do("click " + First);
         Assert.Equal("Talk Board", app.Text("ResultsCanvas/appInfoPanel/tName"));
         app.Do("click ResultsCanvas/appInfoPanel/bClose", "click ResultsCanvas/bNext");

@@ -160,7 +160,9 @@ public class TestSceneTests
         string photo = app.File("photo.png");
         app.Do("send Logic ImagePickerCallback " + photo);
         Assert.Contains("Image: RawImage photo", app.Show());
-        Assert.Contains("ImagePicker: open gallery for Logic", app.Do("wait 3.1", "send Logic ImagePickerCallback " + photo, "wait 30"));
+        Assert.Contains("ImagePicker: open gallery for Logic", app.Do("wait 3.1", "send Logic ImagePickerCallback " + photo, "wait 27"));
+        Assert.Contains("Logic: AudioSource playing bip", app.Show());
+        app.Do("wait 3.1");
         Assert.Equal("TTS0|TTGA0|TTGB2", Back(app).properties);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in of the UniWebView plug-in. It renders nothing: Load reads the page file and raises
-// OnPageFinished in the next frame (200, or 404 when the file is missing). Of scripts it knows the
+// OnPageFinished late in the same frame, after the caller has attached it (200, or 404 when the
+// file is missing). Of scripts it knows the
 // interview pages' two calls, setAnswers('...') and getAnswers(); what the user types into the
 // form arrives through the player's `set UniWebView ANSWERS` as FormAnswers.
 using System;
@@ -26,13 +27,14 @@ public class UniWebView : MonoBehaviour
         this.url = url;
         status = File.Exists(url.Replace("file://", string.Empty)) ? 200 : 404;
         Console.WriteLine("UniWebView: load " + url + " (" + status + ")");
+        Invoke("Finish", 0);
     }
 
     public void Show()
     {
     }
 
-    void Update()
+    void Finish()
     {
         if (url == null) { return; }
         string finished = url;
