@@ -18,6 +18,16 @@ public class E0_Logic_Main : MonoBehaviour
     public E0_UI_Results uiResults;
     public E0_Login login;
 
+    private void Awake()
+    {
+        // A new start with nobody signed in opens on the list, not on the screen stored for the
+        // way back from a test scene.
+        if (cUser == null)
+        {
+            PlayerPrefs.SetInt("State", (int)E0_UI_Main.States.cde);
+        }
+    }
+
     private void Start()
     {
         // Back from a test scene the user is still signed in.

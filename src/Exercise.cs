@@ -47,10 +47,13 @@ public class Exercise
             id, numbers, times, duration, didit, help, properties, creation, changed, idlocal);
     }
 
+    /// <summary>
+    /// The last run of each test of the case study, as the session keeps them.
+    /// </summary>
     public static List<Exercise> ReadDB(int csIdLocal)
     {
         List<Exercise> list = new List<Exercise>();
-        foreach (object[] r in LocalDB.Query("SELECT idlocal, id, numbers, times, duration, didit, help, properties, creation, changed FROM exercise WHERE casestudy = @p0 ORDER BY idlocal", csIdLocal))
+        foreach (object[] r in LocalDB.Query("SELECT idlocal, id, numbers, times, duration, didit, help, properties, creation, changed FROM exercise WHERE idlocal IN (SELECT MAX(idlocal) FROM exercise WHERE casestudy = @p0 GROUP BY numbers) ORDER BY idlocal", csIdLocal))
         {
             list.Add(new Exercise
             {
