@@ -77,7 +77,6 @@ public class PickSingle : MonoBehaviour {
 		if (mAudio.GetAudioClip() != null)
 		{
 			mAudio.Unload();
-			mAudio = new NativeMusicPicker.Audio();
 		}
 		this.mAudio = audio;
 

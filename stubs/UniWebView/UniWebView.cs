@@ -1,8 +1,8 @@
 // Stand-in of the UniWebView plug-in. It renders nothing: Load reads the page file and raises
 // OnPageFinished late in the same frame, after the caller has attached it (200, or 404 when the
-// file is missing). Of scripts it knows the
-// interview pages' two calls, setAnswers('...') and getAnswers(); what the user types into the
-// form arrives through the player's `set UniWebView ANSWERS` as FormAnswers.
+// file is missing). Of scripts it knows the interview pages' two calls, setAnswers('...') and
+// getAnswers(); what the user types into the form arrives through the player's
+// `set UniWebView ANSWERS` as FormAnswers.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
