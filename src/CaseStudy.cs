@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// A case study: the assessed person with the favourite music, the interviews and the exercises.
@@ -39,7 +40,8 @@ public class CaseStudy
         }
         if (d.Exercises != null)
         {
-            exercises = d.Exercises.ConvertAll(e => new Exercise(e));
+            // The last run of each test (the highest times), as Exercise.ReadDB keeps it.
+            exercises = d.Exercises.ConvertAll(e => new Exercise(e)).GroupBy(e => e.numbers).Select(g => g.OrderBy(e => e.times).Last()).ToList();
         }
     }
 

@@ -21,10 +21,11 @@ public class E0_Logic_Main : MonoBehaviour
     private void Awake()
     {
         // A new start with nobody signed in opens on the list, not on the screen stored for the
-        // way back from a test scene.
+        // way back from a test scene, and shows no end panel for a test run before it.
         if (cUser == null)
         {
             PlayerPrefs.SetInt("State", (int)E0_UI_Main.States.cde);
+            PlayerPrefs.SetInt("EndGame", -1);
         }
     }
 

@@ -61,7 +61,13 @@ public class LoginTests
     {
         App first = new App();
         first.SignUp();
-        first.Do("click CdeCanvas/bAdd");
+        first.Do("click CdeCanvas/bAdd", "click CdeCanvas/contentPanel/cdePref(Clone)", "wait 0.02");
+        foreach (string verbal in new[] { "on", "off" })
+        {
+            first.Do("click TopCanvas/bTests", "click TestCanvas/contentPanelTests/Test1", "click TestCanvas/startTestPanel/playButton", "wait 0.02", "pause", "resume");
+            TestScreenTests.Back(first);
+            first.Do("set TestCanvas/endTestPanel/togVHelp " + verbal, "click TestCanvas/endTestPanel/bSave");
+        }
         App app = new App();
         app.Do("wait 0.1", "set CdeCanvas/Login/ifUser " + first.Email, "set CdeCanvas/Login/ifPass wrong", "click CdeCanvas/Login/resUserButton");
         Assert.Equal("Wrong user or password", app.Text(Login + "tLog"));
@@ -69,6 +75,8 @@ public class LoginTests
         Assert.Equal("User restored", app.Text(Login + "tLog"));
         Assert.Equal(2, CaseStudy.ReadDB().Count);
         Assert.True(app.Active("CdeCanvas/contentPanel/cdePref(Clone)#2"));
+        app.Do("click CdeCanvas/contentPanel/cdePref(Clone)", "click TopCanvas/bTests");
+        Assert.Contains("TestCanvas/contentPanelTests/Test1/togVHelp: Toggle off", app.Show());
     }
 
     [Fact]
@@ -103,6 +111,8 @@ public class LoginTests
         app.Do("wait 0.1");
         Assert.False(app.Active("CdeCanvas/Login"));
         Assert.True(app.Active("CdeCanvas/contentPanel/cdePref(Clone)#2"));
+        app.Do("click CdeCanvas/contentPanel/cdePref(Clone)", "click TopCanvas/bTests");
+        Assert.Contains("TestCanvas/contentPanelTests/Test1/togVHelp: Toggle off", app.Show());
         Assert.Equal(2, first.ServerCases().Count);
     }
 

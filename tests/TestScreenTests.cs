@@ -49,12 +49,12 @@ public class TestScreenTests
         Assert.Equal(2, E0_Logic_Main.cEx.times);
         app.Do("wait 33.1");
         Back(app);
-        app.Do("click TestCanvas/endTestPanel/bSave");
         Assert.Contains("TestCanvas/contentPanelTests/Test2/togPHelp: Toggle off", app.Show());
         App restart = new App(folder: app.Folder);
         Assert.DoesNotContain("Exception", restart.Do("wait 0.1"));
         Assert.True(restart.Active("CdeCanvas/contentPanel/cdePref(Clone)"));
         restart.Do("click CdeCanvas/contentPanel/cdePref(Clone)", "click TopCanvas/bTests");
+        Assert.False(restart.Active("TestCanvas/endTestPanel"));
         Assert.Contains("TestCanvas/contentPanelTests/Test2/togPHelp: Toggle off", restart.Show());
     }
 
