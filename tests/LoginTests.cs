@@ -64,7 +64,8 @@ public class LoginTests
         first.Do("click CdeCanvas/bAdd", "click CdeCanvas/contentPanel/cdePref(Clone)", "wait 0.02");
         foreach (string verbal in new[] { "on", "off" })
         {
-            first.Do("click TopCanvas/bTests", "click TestCanvas/contentPanelTests/Test1", "click TestCanvas/startTestPanel/playButton", "wait 0.02", "pause", "resume");
+            TestScreenTests.Start(first, 1);
+            first.Do("pause", "resume");
             TestScreenTests.Back(first);
             first.Do("set TestCanvas/endTestPanel/togVHelp " + verbal, "click TestCanvas/endTestPanel/bSave");
         }

@@ -9,8 +9,14 @@ public class TestScreenTests
     {
         App app = new App();
         app.OpenCase();
-        app.Do("click TopCanvas/bTests", "click TestCanvas/contentPanelTests/Test" + n, "click TestCanvas/startTestPanel/playButton", "wait 0.02");
+        Start(app, n);
         return app;
+    }
+
+    /// <summary>Starts test n from the tests screen of the open case study.</summary>
+    public static void Start(App app, int n)
+    {
+        app.Do("click TopCanvas/bTests", "click TestCanvas/contentPanelTests/Test" + n, "click TestCanvas/startTestPanel/playButton", "wait 0.02");
     }
 
     /// <summary>Taps the return panel's bBack and gives the exercise as stored.</summary>
