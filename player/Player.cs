@@ -42,6 +42,8 @@ public static class Player
     {
         Scenes.Register();
         held = null;
+        // A new start begins at game time 0, as the app's clock does.
+        Time.time = 0;
         Engine.BuildScene(scene);
         Frame(null);
     }

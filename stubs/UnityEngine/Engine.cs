@@ -355,7 +355,7 @@ namespace UnityEngine
             Run("Update");
             foreach (PendingInvoke i in invokes.Where(i => i.time <= Time.time + 0.0001f && i.owner.live).ToList())
             {
-                invokes.Remove(i);
+                if (!invokes.Remove(i)) { continue; }
                 if (!Has(i.owner, i.method, 0)) { Console.WriteLine("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called."); }
                 else { Call(i.owner, i.method); }
             }

@@ -167,6 +167,11 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, time = Time.time + time });
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
