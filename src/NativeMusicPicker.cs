@@ -152,6 +152,7 @@ public class NativeMusicPicker : MonoBehaviour
 
 		string fileName = Path.GetFileName("file://" + path);
 		AudioClip audioClip = www.GetAudioClip(true);
+		www.Dispose();
 
 		if (audioClip != null)
 		{

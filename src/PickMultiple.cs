@@ -58,6 +58,13 @@ public class PickMultiple : MonoBehaviour {
 	{
 		AudioName.text = "Loading audio files...";
 
+		if (AudioSource.isPlaying)
+		{
+			PlayPause();
+		}
+		// The source lets go of its clip before the clips are destroyed
+		AudioSource.clip = null;
+
 		// Need to clear the list for the case that user picks a new set of audio files
 		foreach (NativeMusicPicker.Audio audio in audioList)
 		{
@@ -67,11 +74,6 @@ public class PickMultiple : MonoBehaviour {
 		audioPaths.Clear();
 		audioList.Clear();
 		numberOfPickedAudioFiles = 0;
-
-		if (AudioSource.isPlaying)
-		{
-			PlayPause();
-		}
 
 		unsubscribeFromEvents();
 		NativeMusicPicker nmp = GameObject.FindObjectOfType<NativeMusicPicker>();

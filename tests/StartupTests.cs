@@ -1,5 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
+using UnityEngine;
 using Xunit;
 
 public class StartupTests
@@ -41,6 +42,10 @@ public class StartupTests
     public void Loom_runs_actions_queued_from_another_thread_in_its_next_update()
     {
         App app = new App(online: false);
+        GameObject second = new GameObject("Loom2");
+        second.AddComponent<SQLiter.LoomManager>();
+        Object.Destroy(second);
+        app.Do("wait 0.02");
         int ranOn = -1;
         Task.Run(() => SQLiter.LoomManager.Loom.QueueOnMainThread(() => ranOn = Thread.CurrentThread.ManagedThreadId)).Wait();
         Assert.Equal(-1, ranOn);

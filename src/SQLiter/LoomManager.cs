@@ -55,6 +55,7 @@ namespace SQLiter
 
         static NullLoom _nullLoom = new NullLoom();
         static LoomDispatcher _loom;                
+        static int managers;
         public static ILoom Loom
         {
             get
@@ -69,14 +70,21 @@ namespace SQLiter
 
         void Awake()
         {
-            // Each Awake replaces the dispatcher, and actions still queued in the old one are
-            // lost.
-            _loom = new LoomDispatcher();
+            // Every manager shares one dispatcher, made by the first and dropped with the last, so
+            // no queued action is lost while one of them lives.
+            if (_loom == null)
+            {
+                _loom = new LoomDispatcher();
+            }
+            managers++;
         }
 
         void OnDestroy()
         {
-            _loom = null;
+            if (--managers == 0)
+            {
+                _loom = null;
+            }
         }
 
         void Update()
