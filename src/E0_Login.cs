@@ -153,8 +153,9 @@ public class E0_Login : MonoBehaviour
             }
             else
             {
-                // Offline path: the credentials are checked against the local database only.
-                bool result = wshandler.ReadAllFromLocalDB(ifUser.text.Trim(), ifPass.text.Trim());
+                // Offline path: the credentials are checked against the local database only, which
+                // keeps a hash of the password.
+                bool result = wshandler.ReadAllFromLocalDB(ifUser.text.Trim(), User.Hash(ifUser.text.Trim(), ifPass.text.Trim()));
                 if (!result)
                 {
                     tLog.color = Color.red;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 
 /// <summary>
 /// The signed-in professional: credentials, the coordinator person and the case studies.
@@ -34,11 +36,20 @@ public class User
 
     public void insertDB()
     {
-        idlocal = LocalDB.Execute("INSERT INTO user (id, email, password, coordinator) VALUES (@p0, @p1, @p2, @p3)", id, email, password, coordinator.idlocal);
+        idlocal = LocalDB.Execute("INSERT INTO user (id, email, password, coordinator) VALUES (@p0, @p1, @p2, @p3)", id, email, Hash(email, password), coordinator.idlocal);
     }
 
     /// <summary>
-    /// The stored user with that email and password; throws when there is none.
+    /// The form in which a password is kept on the device (database and PlayerPrefs): PBKDF2 with
+    /// the email as salt.
+    /// </summary>
+    public static string Hash(string email, string password)
+    {
+        return Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(password, Encoding.UTF8.GetBytes(email), 100000, HashAlgorithmName.SHA256, 32));
+    }
+
+    /// <summary>
+    /// The stored user with that email and password hash (Hash); throws when there is none.
     /// </summary>
     public static User ReadDB(string email, string password)
     {

@@ -29,7 +29,7 @@ public class WSHandler : MonoBehaviour {
     {
     }
 
-    public void UploadCS(CaseStudy cs)
+    public bool UploadCS(CaseStudy cs)
     {
         Debug.Log("Commit cs");
         CaseStudy2WSi cs2WS = new CaseStudy2WSi(cs);
@@ -63,14 +63,16 @@ public class WSHandler : MonoBehaviour {
                     }
                 }
             }
+            return true;
         }
         catch (WebException)
         {
             Debug.Log("No se ha subido la entrevista");
+            return false;
         }
     }
   
-    public void UploadInterview(Interview i, CaseStudy cde)
+    public bool UploadInterview(Interview i, CaseStudy cde)
     {
         Debug.Log("Commit Inter");
         Interview2WS i2WS = new Interview2WS(i, cde);
@@ -104,14 +106,16 @@ public class WSHandler : MonoBehaviour {
                     }
                 }
             }
+            return true;
         }
         catch (WebException)
         {
             Debug.Log("No se ha subido la entrevista");
+            return false;
         }
     }
 
-    public void UploadExercise(Exercise e, CaseStudy cde)
+    public bool UploadExercise(Exercise e, CaseStudy cde)
     {
         Debug.Log("Commit Ex");
         Exercise2WS e2WS = new Exercise2WS(e, cde);
@@ -140,10 +144,12 @@ public class WSHandler : MonoBehaviour {
                     e.updateDB();
                 }
             }
+            return true;
         }
         catch (WebException)
         {
             Debug.Log("No se ha subido el ejercicio");
+            return false;
         }
     }
 
@@ -211,19 +217,38 @@ public class WSHandler : MonoBehaviour {
     public IEnumerator UploadAll(User u)
     {
         yield return null;
-        foreach (CaseStudy cs in u.caseStudies)
+        // One request a frame, so the screens keep running; the lists are copied as they may
+        // change meanwhile. The children of a case study the server did not take wait for the
+        // next upload, and any failure shows as not uploaded.
+        bool uploaded = true;
+        foreach (CaseStudy cs in u.caseStudies.ToArray())
         {
-            UploadCS(cs);
-            foreach (Interview i in cs.interviews )
+            bool csUploaded = UploadCS(cs);
+            yield return null;
+            if (!csUploaded)
             {
-                UploadInterview(i, cs);
+                uploaded = false;
+                continue;
             }
-            foreach (Exercise e in cs.exercises)
+            foreach (Interview i in cs.interviews.ToArray())
             {
-                UploadExercise(e, cs);
+                uploaded &= UploadInterview(i, cs);
+                yield return null;
+            }
+            foreach (Exercise e in cs.exercises.ToArray())
+            {
+                uploaded &= UploadExercise(e, cs);
+                yield return null;
             }
         }
-        logicMain.uiCde.DataUploaded();
+        if (uploaded)
+        {
+            logicMain.uiCde.DataUploaded();
+        }
+        else
+        {
+            logicMain.uiCde.DataNotUploaded();
+        }
     }
     
 
@@ -343,7 +368,8 @@ public class WSHandler : MonoBehaviour {
         }
 
         PlayerPrefs.SetString("U", u2.email);
-        PlayerPrefs.SetString("P", u2.password);
+        // Only a hash of the password is kept on the device, as in the local database.
+        PlayerPrefs.SetString("P", User.Hash(u2.email, u2.password));
 
         logicMain.SetCurrentUser(u2);
 
@@ -422,6 +448,8 @@ public class WSHandler : MonoBehaviour {
             if (!GetAppData(csId, catArray[x]))
             {
                 Debug.Log("Error getting appsData");
+                // An empty list keeps the next lists under their own categories.
+                catAppsData.Add(new List<AppsData>());
             }
         }
 

@@ -51,7 +51,7 @@ public sealed class App
         public bool IsBypassed(Uri host) => false;
     }
 
-    static int ClosedPort()
+    public static int ClosedPort()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

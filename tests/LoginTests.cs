@@ -32,7 +32,9 @@ public class LoginTests
         Assert.False(app.Active("CdeCanvas/Login"));
         Assert.True(app.Active("CdeCanvas/contentPanel/cdePref(Clone)"));
         CaseStudy local = Assert.Single(CaseStudy.ReadDB());
-        Assert.Equal(app.Email, User.ReadDB(app.Email, App.Password).email);
+        Assert.Equal(app.Email, User.ReadDB(app.Email, User.Hash(app.Email, App.Password)).email);
+        Assert.DoesNotContain(App.Password, File.ReadAllText(Path.Combine(app.Folder, "PlayerPrefs.json")));
+        Assert.DoesNotContain(App.Password, File.ReadAllText(Path.Combine(app.Folder, "local.db")));
         Assert.Equal((long)local.id, (long)Assert.Single(app.ServerCases())["Id"]);
     }
 
@@ -126,7 +128,10 @@ public class LoginTests
         app.Do("click CdeCanvas/bAdd", "wait 300.1");
         Assert.Contains("CdeCanvas/iCloud: Image none red", app.Show());
         App.Online(true);
-        app.Do("wait 300");
+        app.Do("wait 299.9");
+        for (int frame = 0; frame < 50 && first.ServerCases().Count < 2; frame++) { app.Do("wait 0.02"); }
+        Assert.Contains("CdeCanvas/iCloud: Image none white", app.Show());
+        app.Do("wait 0.1");
         Assert.Contains("CdeCanvas/iCloud: Image none green", app.Show());
         Assert.False(app.Active("CdeCanvas/iArrow"));
         Assert.Equal(2, first.ServerCases().Count);

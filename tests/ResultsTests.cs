@@ -1,3 +1,5 @@
+using System;
+using System.Net;
 using Xunit;
 
 public class ResultsTests
@@ -24,6 +26,10 @@ public class ResultsTests
         Assert.Equal("Talk Board", app.Text("ResultsCanvas/appInfoPanel/tName"));
         app.Do("click ResultsCanvas/appInfoPanel/bClose", "click ResultsCanvas/bNext");
         Assert.Equal(("AGENDA", false, true), (app.Text("ResultsCanvas/tCategory"), app.Active("ResultsCanvas/tablesParent/COM"), app.Active("ResultsCanvas/tablesParent/AGE")));
+
+        WebRequest.DefaultWebProxy = new FirstAppsRequestFails();
+        app.Do("click TopCanvas/bResults", "wait 0.02");
+        Assert.Equal("Day Planner", app.Text("ResultsCanvas/tablesParent/AGE/content/appPref(Clone)/tName"));
 
         App.Online(false);
         app.Do("click TopCanvas/bList", "click CdeCanvas/bAdd", "click CdeCanvas/contentPanel/cdePref(Clone)#2", "click TopCanvas/bResults", "wait 0.02");
@@ -56,5 +62,14 @@ public class ResultsTests
         Assert.Equal("", app.Text("ResultsCanvas/tablesParent/COM/content/appPref(Clone)#2/tLanguages"));
         pref.SetApp(Player.Resolve("ResultsCanvas").GetComponent<E0_UI_Results>(), new AppsData { Name = "X", Languages = ",es,,en,", Platforms = "", Score = 0 });
         Assert.Equal("es, en", app.Text(First + "/tLanguages"));
+    }
+
+    /// <summary>The server stand-in, but the first apps request (category COM) finds no connection.</summary>
+    class FirstAppsRequestFails : IWebProxy
+    {
+        int apps;
+        public ICredentials Credentials { get; set; }
+        public Uri GetProxy(Uri destination) => new Uri(destination.AbsolutePath.EndsWith("uploadTechnologyApps") && apps++ == 0 ? "http://127.0.0.1:" + App.ClosedPort() : App.Server.Url);
+        public bool IsBypassed(Uri host) => false;
     }
 }

@@ -21,7 +21,8 @@ public class StorageTests
         E0_Logic_Main.cUser = null;
         Assert.False(ws.ReadAllFromLocalDB("tree@example.com", "wrong"));
         Assert.Null(E0_Logic_Main.cUser);
-        Assert.True(ws.ReadAllFromLocalDB("tree@example.com", "pw"));
+        Assert.False(ws.ReadAllFromLocalDB("tree@example.com", "pw"));
+        Assert.True(ws.ReadAllFromLocalDB("tree@example.com", User.Hash("tree@example.com", "pw")));
         User u = E0_Logic_Main.cUser;
         CaseStudy cs = Assert.Single(u.caseStudies);
         Interview i = Assert.Single(cs.interviews);
