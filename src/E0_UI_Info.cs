@@ -97,7 +97,7 @@ public class E0_UI_Info : MonoBehaviour
             {
                 // Stored as milliseconds since the Unix epoch as a string, e.g. 01/01/1970 parsed
                 // at UTC gives "0".
-                cde.person.born = (System.DateTime.ParseExact(ifBorn.text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture).ToLocalTime()
+                cde.person.born = (System.DateTime.ParseExact(ifBorn.text.Trim(), "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture)
                     - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString();
             }
             catch

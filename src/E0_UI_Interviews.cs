@@ -75,6 +75,11 @@ public class E0_UI_Interviews : MonoBehaviour
 
     public void CreateUniWeb(string type)
     {
+        // A web view left by a native close or by a form opened again goes first.
+        if (webViewGameObject != null)
+        {
+            Destroy(webViewGameObject);
+        }
         webViewGameObject = new GameObject("UniWebView");
         uniWebView = webViewGameObject.AddComponent<UniWebView>();
         uniWebView.ReferenceRectTransform = interviewUI.transform.Find("WebPanel").GetComponent<RectTransform>();
@@ -111,10 +116,16 @@ public class E0_UI_Interviews : MonoBehaviour
 
     /// <summary>
     /// Reads answers asynchronously; the panel closes only when the page returns result code "0",
-    /// otherwise it stays open.
+    /// otherwise it stays open. After a native close there is no page to read, and it just closes.
     /// </summary>
     public void CloseInterviewPanel()
     {
+        if (uniWebView == null)
+        {
+            Destroy(webViewGameObject);
+            interviewUI.gameObject.SetActive(false);
+            return;
+        }
         //read data from the webview
         uniWebView.EvaluateJavaScript("getAnswers()", (payload) => {
             if (payload.resultCode.Equals("0"))

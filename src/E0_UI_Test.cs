@@ -126,7 +126,7 @@ public class E0_UI_Test : MonoBehaviour
         }
 
         //Add properties
-        ecc.creation = (System.DateTime.Now.ToLocalTime() - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString();
+        ecc.creation = (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString();
 
         //Add to User info
         cde.exercises.Add(ecc);

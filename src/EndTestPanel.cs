@@ -20,10 +20,14 @@ public class EndTestPanel : MonoBehaviour
         // Works on the current exercise, not on anything passed to SetValues.
         e = E0_Logic_Main.cEx;
 
-        // didit is only ever set to true here, never back to false.
+        // didit follows the passed toggle, so a corrected result is saved too.
         if (togPassedTest.isOn)
         {
             e.didit = true;
+        }
+        else
+        {
+            e.didit = false;
         }
         // help codes: 1/4 for physical only, 2/5 for verbal only, 3/6 for both. The lower value
         // applies when the matching begin toggle is on, and 0 means no help. TestPref decodes the
@@ -61,8 +65,8 @@ public class EndTestPanel : MonoBehaviour
             e.help = 0;
         }
 
-        // Stored as epoch milliseconds from local time, in the same form the list rows parse.
-        e.changed = (System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime(1970, 1, 1))).TotalMilliseconds.ToString();
+        // Stored as epoch milliseconds (UTC), the form the test slots parse.
+        e.changed = (System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1))).TotalMilliseconds.ToString();
         e.updateDB();
 
         if(WSHandler.CheckInternet())

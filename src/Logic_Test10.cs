@@ -33,7 +33,7 @@ public class Logic_Test10 : lg {
 			E0_Logic_Main.cEx.didit = true;
 			// Milliseconds since the Unix epoch, taken from local time, so the stored value is
 			// shifted by the local UTC offset.
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 
@@ -44,6 +44,8 @@ public class Logic_Test10 : lg {
 
 
 	private void Start () {
+		// Seeds the orientation so the first frame does not count as a rotation.
+		orientationState = Input.deviceOrientation.ToString ();
 		// Aspect ratio, for example 1920/1080 gives 1.78; the (float) cast avoids integer division
 		// giving 1.
 		float verticalHeight = (float)Screen.width / Screen.height;
@@ -75,8 +77,6 @@ public class Logic_Test10 : lg {
 
 		/*********** rotated ************/
 		if (Application.platform == RuntimePlatform.Android) {
-			// The first frame always counts as a rotation, because orientationState starts out
-			// null.
 			if (Input.deviceOrientation.ToString() != orientationState) {
 				orientationState = Input.deviceOrientation.ToString();
 				rotatedTimes += 1;

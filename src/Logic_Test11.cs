@@ -125,7 +125,7 @@ public class Logic_Test11 : ImagePicker {
 			// count.
 			E0_Logic_Main.cEx.properties = "TTS" + 0 + "|TTGA" + 0 + "|TTGB" + totalPhotos;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 

@@ -17,7 +17,7 @@ public class Logic_Test12 : lg {
 
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 

@@ -29,7 +29,7 @@ public class Logic_Test2 : lg {
 			// taps gives 7.
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + ballTouchTimes + "|TTGC" + (totalTouchTimes - ballTouchTimes);
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 
@@ -38,6 +38,8 @@ public class Logic_Test2 : lg {
 
 
 	private void Start () {
+		// Seeds the orientation so the first frame does not count as a rotation.
+		orientationState = Input.deviceOrientation.ToString ();
 		float verticalHeight = (float)Screen.width / Screen.height;
 		float horizontalWidth = cam.orthographicSize * 2;
 		Bounds bounds = new Bounds(cam.transform.position, new Vector3(horizontalWidth * verticalHeight, horizontalWidth, 0));

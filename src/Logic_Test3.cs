@@ -38,7 +38,7 @@ public class Logic_Test3 : lg {
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + bigBallTouchTimes + "|TTGC" + smallBallTouchTimes;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 
@@ -47,6 +47,8 @@ public class Logic_Test3 : lg {
 
 
 	private void Start () {
+		// Seeds the orientation so the first frame does not count as a rotation.
+		orientationState = Input.deviceOrientation.ToString ();
 		float verticalHeight = (float)Screen.width / Screen.height;
 		float horizontalWidth = cam.orthographicSize * 2;
 		Bounds bounds = new Bounds(cam.transform.position, new Vector3(horizontalWidth * verticalHeight, horizontalWidth, 0));
@@ -93,9 +95,12 @@ public class Logic_Test3 : lg {
 					touched = true;
 				}
 
-				if (Input.GetTouch (0).phase == TouchPhase.Ended) {
+				if (Input.GetTouch (0).phase == TouchPhase.Ended || Input.GetTouch (0).phase == TouchPhase.Canceled) {
 					touched = false;
 				}
+			} else if (Input.touchCount == 0) {
+				// A touch that ended among others, or was cancelled, no longer blocks the next.
+				touched = false;
 			}
 		} else {
 			if (Input.GetMouseButtonDown (0)) {

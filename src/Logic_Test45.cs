@@ -25,7 +25,7 @@ public class Logic_Test45 : lg {
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + inTouchTimes;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 
@@ -33,11 +33,19 @@ public class Logic_Test45 : lg {
 	}
 
 
+	private void Start() {
+		// Seeds the orientation so the first frame does not count as a rotation.
+		orientationState = Input.deviceOrientation.ToString();
+	}
+
+
 	/// <summary>
-	/// Unlike the other tests this one has no ended check, so touches and rotations are still
-	/// counted after the end.
+	/// As in the other tests, nothing is counted after the end.
 	/// </summary>
 	private void Update() {
+		if (ended) {
+			return;
+		}
 		/*********** totalTouchTimes ************/
 		foreach (var touch in Input.touches) {
 			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
@@ -63,6 +71,9 @@ public class Logic_Test45 : lg {
 	}
 
 	public void SumInTouch() {
+		if (ended) {
+			return;
+		}
 		// Stops any sound that is playing so each press restarts it and they do not overlap.
 		if (aS.isPlaying) {
 			aS.Stop ();

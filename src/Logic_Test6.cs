@@ -39,8 +39,7 @@ public class Logic_Test6 : lg {
 
 		slidersList [listCont].gameObject.SetActive (true);
 
-		// Seeds the orientation so the first frame does not count as a rotation, unlike the other
-		// tests.
+		// Seeds the orientation so the first frame does not count as a rotation.
 		orientationState = Input.deviceOrientation.ToString();
 	}
 
@@ -51,7 +50,7 @@ public class Logic_Test6 : lg {
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + touchHorizontalTimes + "|TTGC" + endHorizontal + "|TTGD" + touchVerticalTimes + "|TTGE" + endVertical + "|TTGF" + touchCylinderTImes + "|TTGG" + endCylinder;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = System.DateTime.Now.ToLocalTime().Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
+			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}
 
@@ -89,6 +88,8 @@ public class Logic_Test6 : lg {
 			}
 			
 			listCont++;
+			// A hold from the last slider's completed slide does not carry over to this one.
+			resetSlider = false;
 			
 			slidersList [listCont].gameObject.SetActive (true);
 
@@ -211,9 +212,9 @@ public class Logic_Test6 : lg {
 				PlayPersonMusic ();
 			} else {
 				if (!resetSlider3) {
-					// A handle angle under 5 degrees is treated as untouched and counted as a
-					// touch only.
-					if (slidersList[listCont].GetChild (0).GetComponent<RectTransform>().localRotation.eulerAngles.z < 5) {
+					// A handle under 95 degrees, within 5 of its 90-degree start, is treated as
+					// untouched and counted as a touch only.
+					if (slidersList[listCont].GetChild (0).GetComponent<RectTransform>().localRotation.eulerAngles.z < 95) {
 						touchSliderTimes += 1;
 						slidersList[listCont].GetChild (0).GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, -270);
 						touchCylinderTImes += 1;

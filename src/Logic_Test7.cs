@@ -43,7 +43,7 @@ public class Logic_Test7 : lg {
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + rightRotTimes;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = (DateTime.Now.ToLocalTime () - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Local)).TotalMilliseconds.ToString (); //almaceno en ms los milisegundos __ 1000*3600*24*365*42
+			E0_Logic_Main.cEx.changed = (DateTime.UtcNow - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString (); //almaceno en ms los milisegundos __ 1000*3600*24*365*42
 			E0_Logic_Main.cEx.updateDB ();
 		}
 

@@ -32,6 +32,8 @@ public class Logic_Test8 : lg {
 
 	// Use this for initialization
 	void Start () {
+		// Seeds the orientation so the first frame does not count as a rotation.
+		orientationState = Input.deviceOrientation.ToString ();
 		volMax = 1.0f;
 		vol = aS.volume;
 		// Ten volume steps of 0.1 between 0 and volMax.
@@ -53,7 +55,7 @@ public class Logic_Test8 : lg {
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + touchHardUp + "|TTGC" + realUpVol + "|TTGD" + touchHardDown + "|TTGE" + realDownVol + "|TTGF" + touchInGraph + "|TTGG" + touchSoftUp + "|TTGH" + touchSoftDown;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = (DateTime.Now.ToLocalTime () - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Local)).TotalMilliseconds.ToString (); //almaceno en ms los milisegundos __ 1000*3600*24*365*42
+			E0_Logic_Main.cEx.changed = (DateTime.UtcNow - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString (); //almaceno en ms los milisegundos __ 1000*3600*24*365*42
 			E0_Logic_Main.cEx.updateDB ();
 		}
 
@@ -71,8 +73,6 @@ public class Logic_Test8 : lg {
 			}
 		}
 
-		// orientationState starts null here, so the first Android frame already counts as one
-		// rotation.
 		if (Application.platform == RuntimePlatform.Android) {
 			if (Input.deviceOrientation.ToString () != orientationState) {
 				orientationState = Input.deviceOrientation.ToString ();

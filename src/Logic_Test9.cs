@@ -27,6 +27,8 @@ public class Logic_Test9 : lg {
 
 	// Use this for initialization
 	void Start () {
+		// Seeds the orientation so the first frame does not count as a rotation.
+		orientationState = Input.deviceOrientation.ToString ();
 	}
 	
 	public void BackToMainScene(){
@@ -35,7 +37,7 @@ public class Logic_Test9 : lg {
 		if (E0_Logic_Main.cEx != null) {
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + musicTouchTimes + "|TTGC" + InactiveTouchTimes + "|TTGD" + slideScreen;
 			E0_Logic_Main.cEx.didit = true;
-			E0_Logic_Main.cEx.changed = (DateTime.Now.ToLocalTime () - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Local)).TotalMilliseconds.ToString (); //almaceno en ms los milisegundos __ 1000*3600*24*365*42
+			E0_Logic_Main.cEx.changed = (DateTime.UtcNow - new DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds.ToString (); //almaceno en ms los milisegundos __ 1000*3600*24*365*42
 			E0_Logic_Main.cEx.updateDB ();
 		}
 
@@ -52,8 +54,7 @@ public class Logic_Test9 : lg {
 				totalTouchTimes++;
 			}
 		}
-		// Rotations are counted only on Android; the first Android frame counts once because
-		// orientationState starts null.
+		// Rotations are counted only on Android.
 		if (Application.platform == RuntimePlatform.Android) {
 			if (Input.deviceOrientation.ToString () != orientationState) {
 				orientationState = Input.deviceOrientation.ToString ();
@@ -84,13 +85,13 @@ public class Logic_Test9 : lg {
 		
 		// lastPosition keeps the screen of the last snap (the first screen at the start), so
 		// slideScreen counts only a snap onto another screen.
-		// Each window is 0.16 either side of a point: 0.40 snaps to 0.33, 0.90 to 1, and 0.10 to
-		// 0.
-		if (sR.horizontalNormalizedPosition > (barPositions[1]-0.16f) && sR.horizontalNormalizedPosition < (barPositions[1]+0.16f)) {
+		// Each window reaches halfway to the next point, so the nearest point wins: 0.40 snaps to
+		// 0.33, 0.50 to 0.66, 0.85 to 1, and 0.10 to 0.
+		if (sR.horizontalNormalizedPosition > (barPositions[0]+barPositions[1])/2 && sR.horizontalNormalizedPosition < (barPositions[1]+barPositions[2])/2) {
 			sR.horizontalNormalizedPosition = barPositions [1];
-		} else if (sR.horizontalNormalizedPosition > (barPositions[2]-0.16f) && sR.horizontalNormalizedPosition < (barPositions[2]+0.16f)) {
+		} else if (sR.horizontalNormalizedPosition >= (barPositions[1]+barPositions[2])/2 && sR.horizontalNormalizedPosition < (barPositions[2]+barPositions[3])/2) {
 			sR.horizontalNormalizedPosition = barPositions [2];
-		} else if (sR.horizontalNormalizedPosition > (barPositions[3]-0.16f)) {
+		} else if (sR.horizontalNormalizedPosition >= (barPositions[2]+barPositions[3])/2) {
 			sR.horizontalNormalizedPosition = barPositions [3];
 		} else {
 			sR.horizontalNormalizedPosition = barPositions [0];

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class RemovePanel : MonoBehaviour
 {
     public E0_Logic_Main lm;
-    private GameObject goToRemove;
+    private GameObject goToRemove, iGoToRemove;
 
     public Text tTitle, tDesc;
 
@@ -13,8 +13,8 @@ public class RemovePanel : MonoBehaviour
     private Interview iToRemove;
 
     /// <summary>
-    /// Only the last item opened is held; a case study and an interview can both be pending, and
-    /// each confirm button acts on its own field.
+    /// The last case study and the last interview opened are held, each with its own row; both can
+    /// be pending, and each confirm button acts on its own fields.
     /// </summary>
     public void SetCaseStudyToRemove(CaseStudy cde, GameObject cdeGo)
     {
@@ -31,7 +31,7 @@ public class RemovePanel : MonoBehaviour
         tTitle.text = LocalizationManager.instance.GetLocalizedValue("TITULO BORRAR INTERVIEW");
         tDesc.text = LocalizationManager.instance.GetLocalizedValue("DESC BORRAR INTERVIEW") + i.interviewed.name + " ?";
         iToRemove = i;
-        goToRemove = iGo;
+        iGoToRemove = iGo;
     }
 
     //Buttons method
@@ -68,7 +68,7 @@ public class RemovePanel : MonoBehaviour
 
             //Update UI
             E0_Logic_Main.cCs.interviews.Remove(iToRemove);
-            Destroy(goToRemove);
+            Destroy(iGoToRemove);
             lm.StateInfo();
             iToRemove = null;
             gameObject.SetActive(false);
@@ -83,6 +83,7 @@ public class RemovePanel : MonoBehaviour
         csToRemove = null;
         iToRemove = null;
         goToRemove = null;
+        iGoToRemove = null;
         gameObject.SetActive(false);
     }
 }

@@ -9,15 +9,15 @@ public class TestPref : MonoBehaviour
 
     public void SetValues(Exercise e)
     {
-        // The last change date wins over creation; both are epoch milliseconds, and if both are
-        // empty the date text is left alone.
+        // The last change date wins over creation; both are epoch milliseconds (UTC), shown as the
+        // local date, and if both are empty the date text is left alone.
         if (e.changed != string.Empty)
         {
-            tDate.text = new System.DateTime(1970, 1, 1).AddMilliseconds(System.Convert.ToDouble(e.changed)).ToString("dd/MM/yyyy");
+            tDate.text = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(System.Convert.ToDouble(e.changed)).ToLocalTime().ToString("dd/MM/yyyy");
         }else
         if (e.creation != string.Empty)
         {
-            tDate.text = new System.DateTime(1970, 1, 1).AddMilliseconds(System.Convert.ToDouble(e.creation)).ToString("dd/MM/yyyy");
+            tDate.text = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddMilliseconds(System.Convert.ToDouble(e.creation)).ToLocalTime().ToString("dd/MM/yyyy");
         }
 
         tDuration.text = e.duration.ToString();

@@ -67,6 +67,8 @@ public class lg : MonoBehaviour
         {
             StopMusic();
         }
+        // A pause still due from the person's music would cut the beep.
+        CancelInvoke("StopMusic");
 
         aS.clip = endAc;
 		aS.Play ();
@@ -87,7 +89,9 @@ public class lg : MonoBehaviour
         }
 
         aS.Play ();
-        // The person's music plays for three seconds at a time and is paused, not stopped.
+        // The person's music plays for three seconds from the last start and is paused, not
+        // stopped.
+        CancelInvoke("StopMusic");
         Invoke("StopMusic", 3f);
     }
 

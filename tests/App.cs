@@ -23,11 +23,14 @@ public sealed class App
     public readonly string Email = "user" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
     public const string Password = "secret";
 
-    public App(bool online = true, string scene = "Startup", string lang = "en_US.UTF-8", string folder = null)
+    /// <param name="zone">The device's time zone (TZ); the machine's when null.</param>
+    public App(bool online = true, string scene = "Startup", string lang = "en_US.UTF-8", string folder = null, string zone = null)
     {
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Folder);
         Environment.SetEnvironmentVariable("LANG", lang);
+        Environment.SetEnvironmentVariable("TZ", zone);
+        TimeZoneInfo.ClearCachedData();
         E0_Logic_Main.cUser = null;
         E0_Logic_Main.cCs = null;
         E0_Logic_Main.cEx = null;

@@ -64,7 +64,7 @@ public class CaseStudyTests
     [Fact]
     public void Person_form_is_saved_when_the_screen_is_left()
     {
-        App app = new App();
+        App app = new App(zone: "Etc/GMT+5");
         app.OpenCase();
         app.Do("set InfoCanvas/ifInitials JM", "set InfoCanvas/ifAlias Jo", "set InfoCanvas/ifBorn 03/04/2015",
             "set InfoCanvas/tGenderFemale on", "click TopCanvas/bList", "wait 0.02");

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,7 +26,7 @@ public class TestSceneTests
         Assert.Contains("Logic: AudioSource playing bip", app.Show());
         app.Do("wait 3.1");
         Exercise e = Back(app);
-        Assert.Equal(("TTS3|TTGA2|TTGB2|TTGC1", true), (e.properties, e.didit));
+        Assert.Equal(("TTS3|TTGA1|TTGB2|TTGC1", true), (e.properties, e.didit));
         Assert.Equal("Rolling ball", app.Text(EndTitle));
     }
 
@@ -39,7 +40,7 @@ public class TestSceneTests
         Assert.Equal((1, 4), (Count(app, "Steel(Clone)"), Count(app, "Spawn")));
         app.Do("click Spawn0(Clone)", "wait 33.1");
         Assert.Equal(3, Count(app, "Spawn"));
-        Assert.Equal("TTS3|TTGA1|TTGB1|TTGC1", Back(app).properties);
+        Assert.Equal("TTS3|TTGA0|TTGB1|TTGC1", Back(app).properties);
     }
 
     static int Count(App app, string name) => Engine.AllGameObjects().Count(g => g.activeInHierarchy && g.name.StartsWith(name));
@@ -50,7 +51,7 @@ public class TestSceneTests
         App app = Play(4);
         Assert.Contains("Logic: AudioSource playing cancionfondo", app.Do("click Button", "show"));
         app.Do("click Button", "wait 33.1");
-        Assert.Equal("TTS2|TTGA1|TTGB2", Back(app).properties);
+        Assert.Equal("TTS2|TTGA0|TTGB2", Back(app).properties);
         Assert.Equal("Music button", app.Text(EndTitle));
     }
 
@@ -59,7 +60,7 @@ public class TestSceneTests
     {
         App app = Play(5);
         app.Do("click Button", "wait 33.1");
-        Assert.Equal("TTS1|TTGA1|TTGB1", Back(app).properties);
+        Assert.Equal("TTS1|TTGA0|TTGB1", Back(app).properties);
         Assert.Equal("Music button again", app.Text(EndTitle));
     }
 
@@ -104,7 +105,7 @@ public class TestSceneTests
         Assert.Contains("Volume/Bar8/i_color: Image", screen);
         Assert.DoesNotContain("Volume/Bar9/i_color: Image", screen);
         app.Do("wait 33.1");
-        Assert.Equal("TTS3|TTGA1|TTGB0|TTGC1|TTGD0|TTGE2|TTGF0|TTGG1|TTGH2", Back(app).properties);
+        Assert.Equal("TTS3|TTGA0|TTGB0|TTGC1|TTGD0|TTGE2|TTGF0|TTGG1|TTGH2", Back(app).properties);
     }
 
     [Fact]
@@ -119,7 +120,7 @@ public class TestSceneTests
         Assert.Equal(0f, audio.volume);
         Assert.DoesNotContain("Volume/Bar0/i_color: Image", app.Show());
         app.Do("wait 33.1");
-        Assert.Equal("TTS12|TTGA1|TTGB0|TTGC0|TTGD0|TTGE10|TTGF0|TTGG1|TTGH11", Back(app).properties);
+        Assert.Equal("TTS12|TTGA0|TTGB0|TTGC0|TTGD0|TTGE10|TTGF0|TTGG1|TTGH11", Back(app).properties);
     }
 
     [Fact]
@@ -128,7 +129,7 @@ public class TestSceneTests
         App app = Play(9);
         app.Do("down ScrollRect", "set ScrollRect 0.4", "up", "down ScrollRect", "set ScrollRect 0.3", "up",
             "down ScrollRect", "set ScrollRect 0.9", "up", "click Music0", "click Music0", "click Inactive", "wait 33.1");
-        Assert.Equal("TTS6|TTGA1|TTGB1|TTGC1|TTGD2", Back(app).properties);
+        Assert.Equal("TTS6|TTGA0|TTGB1|TTGC1|TTGD2", Back(app).properties);
     }
 
     [Fact]
@@ -150,7 +151,7 @@ public class TestSceneTests
         Assert.True(Player.Resolve("Dog").transform.position.x > 0);
         app.Do("collide Dog Bone", "up");
         Assert.False(app.Active("Bone"));
-        Assert.Equal("TTS4|TTGA1|TTGB2|TTGC1|TTGD1|TTGE1", Back(app).properties);
+        Assert.Equal("TTS4|TTGA0|TTGB2|TTGC1|TTGD1|TTGE1", Back(app).properties);
     }
 
     [Fact]
@@ -169,9 +170,13 @@ public class TestSceneTests
     [Fact]
     public void Test12_ends_on_pause_and_resume_and_is_done()
     {
-        App app = Play(12);
+        App app = Play(12, zone: "Etc/GMT-9");
         app.Do("pause", "resume");
-        Assert.True(Back(app).didit);
+        Exercise e = Back(app);
+        Assert.True(e.didit);
+        long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        Assert.InRange(double.Parse(e.creation), now - 60000, now);
+        Assert.InRange(double.Parse(e.changed), now - 60000, now);
         Assert.Equal(("E0_CDE", "Close and open"), (SceneManager.GetActiveScene().name, app.Text(EndTitle)));
     }
 }

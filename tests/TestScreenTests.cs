@@ -5,9 +5,9 @@ using Xunit;
 public class TestScreenTests
 {
     /// <summary>Signs up, opens the case study and starts test n from the tests screen.</summary>
-    public static App Play(int n)
+    public static App Play(int n, string zone = null)
     {
-        App app = new App();
+        App app = new App(zone: zone);
         app.OpenCase();
         Start(app, n);
         return app;
