@@ -11,6 +11,7 @@ public class User
     public int id = -1;
     public int idlocal;
     public string email = string.Empty;
+    /// <summary>The password's hash (Hash), the only form kept on the device.</summary>
     public string password = string.Empty;
     public Person coordinator = new Person();
     public List<CaseStudy> caseStudies;
@@ -26,7 +27,7 @@ public class User
     {
         id = Convert.ToInt32(d.Id);
         email = d.Email;
-        password = d.Password;
+        password = Hash(d.Email, d.Password);
         coordinator = d.Coordinator != null ? new Person(d.Coordinator) : new Person();
         if (d.CaseStudies != null && d.CaseStudies.Count > 0)
         {
@@ -36,7 +37,7 @@ public class User
 
     public void insertDB()
     {
-        idlocal = LocalDB.Execute("INSERT INTO user (id, email, password, coordinator) VALUES (@p0, @p1, @p2, @p3)", id, email, Hash(email, password), coordinator.idlocal);
+        idlocal = LocalDB.Execute("INSERT INTO user (id, email, password, coordinator) VALUES (@p0, @p1, @p2, @p3)", id, email, password, coordinator.idlocal);
     }
 
     /// <summary>

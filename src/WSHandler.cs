@@ -368,8 +368,7 @@ public class WSHandler : MonoBehaviour {
         }
 
         PlayerPrefs.SetString("U", u2.email);
-        // Only a hash of the password is kept on the device, as in the local database.
-        PlayerPrefs.SetString("P", User.Hash(u2.email, u2.password));
+        PlayerPrefs.SetString("P", u2.password);
 
         logicMain.SetCurrentUser(u2);
 
