@@ -337,7 +337,7 @@ public static class Scenes
         }
         Type[] scripts = { null, typeof(Logic_Test1), typeof(Logic_Test2), typeof(Logic_Test3), typeof(Logic_Test45), typeof(Logic_Test45), typeof(Logic_Test6),
             typeof(Logic_Test7), typeof(Logic_Test8), typeof(Logic_Test9), typeof(Logic_Test10), null, typeof(Logic_Test12) };
-        lg script = (lg)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(scripts[n]).Invoke(logic, null);
+        Logic_Test script = (Logic_Test)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(scripts[n]).Invoke(logic, null);
         script.aS = audio;
         Tap(back, () => Engine.Call(script, "BackToMainScene"));
         Camera cam = n == 2 || n == 3 || n == 10 ? C<Camera>("Main Camera", null) : null;
@@ -419,7 +419,7 @@ public static class Scenes
         }
     }
 
-    static void Borders(lg logic, params string[] names)
+    static void Borders(Logic_Test logic, params string[] names)
     {
         string[] fields = { "xBorderMin", "xBorderMax", "zBorderMin", "zBorderMax" };
         for (int i = 0; i < 4; i++) { logic.GetType().GetField(fields[i]).SetValue(logic, O(names[i]).transform); }

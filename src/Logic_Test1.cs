@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using UnityEngine.SceneManagement;
 
-public class Logic_Test1 : lg
+public class Logic_Test1 : Logic_Test
 {
     private DateTime standbyTime;
     private DateTime switchOnTime;

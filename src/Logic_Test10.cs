@@ -6,7 +6,7 @@ using ElicitIce;
 /// Test scene that counts taps, device rotations and dog, wall and bone events, then writes them to
 /// the current exercise record on exit.
 /// </summary>
-public class Logic_Test10 : lg {
+public class Logic_Test10 : Logic_Test {
 	public Camera cam;
 	[Header("Test10 params")]
 	public SpriteRenderer dogSprite;

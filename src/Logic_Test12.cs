@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Test that ends when the app is sent to the background and then brought back.
 /// </summary>
-public class Logic_Test12 : lg {
+public class Logic_Test12 : Logic_Test {
 	DateTime standbyTime;
 	DateTime switchOnTime;
 	bool paused;

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Tilt-ball test: it counts taps, ball taps and rotations.
 /// </summary>
-public class Logic_Test2 : lg {
+public class Logic_Test2 : Logic_Test {
 	public Camera cam;
 	[Header("Test45 params")]
 	public Transform xBorderMin;

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// Tap test: tapping the floor drops a big ball, tapping a big ball splits it into four small ones,
 /// and tapping a small ball removes it.
 /// </summary>
-public class Logic_Test3 : lg {
+public class Logic_Test3 : Logic_Test {
 	public Camera cam;
 	[Header("Test45 params")]
 	public Transform xBorderMin;

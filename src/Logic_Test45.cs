@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Used by both Test4 and Test5, and the scene name decides which EndGame value is stored.
 /// </summary>
-public class Logic_Test45 : lg {
+public class Logic_Test45 : Logic_Test {
 	[Header("Test45 params")]
 	private float pressedTime;
 	private float totalTouchTimes, inTouchTimes;

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// Three sliders in sequence (horizontal, vertical, then the rotating cylinder), each shown for a
 /// third of the duration.
 /// </summary>
-public class Logic_Test6 : lg {
+public class Logic_Test6 : Logic_Test {
 	[Header("Test6 params")]
 	public List<RectTransform> slidersList;
 	private int listCont;

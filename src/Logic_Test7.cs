@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class Logic_Test7 : lg {
+public class Logic_Test7 : Logic_Test {
 
 	[Header ("Test7 params")]
 	public ScrollRect scrollRect;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class Logic_Test8 : lg {
+public class Logic_Test8 : Logic_Test {
 
 	[Header ("Test8 params")]
 	public Transform parentVolImages;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class Logic_Test9 : lg {
+public class Logic_Test9 : Logic_Test {
 
 	[Header ("Test8 params")]
 	public ScrollRect sR;

@@ -7,7 +7,7 @@ using ElicitIce;
 /// Shared timer for the timed exercises: when duration seconds have passed, it runs MyActions,
 /// plays the end beep and shows the return prompt after three seconds.
 /// </summary>
-public class lg : MonoBehaviour
+public class Logic_Test : MonoBehaviour
 {
     protected float initTime;
     protected float duration;
