@@ -22,7 +22,7 @@ public class Exercise
     {
     }
 
-    public Exercise(ExerciseData_e d)
+    public Exercise(ExerciseData d)
     {
         id = Convert.ToInt32(d.Id);
         numbers = d.Numbers;

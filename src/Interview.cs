@@ -23,7 +23,7 @@ public class Interview
         creation = LocalDB.Now();
     }
 
-    public Interview(InterviewData_i d)
+    public Interview(InterviewData d)
     {
         id = Convert.ToInt32(d.Id);
         rol = d.Rol;

@@ -29,33 +29,33 @@ public class CaseStudyData
     public long Id;
     public string Creation, Music;
     public PersonData Person;
-    public List<InterviewData_i> Interviews;
-    public List<ExerciseData_e> Exercises;
+    public List<InterviewData> Interviews;
+    public List<ExerciseData> Exercises;
 }
 
-public class InterviewData_i
+public class InterviewData
 {
     public long Id;
     public int Rol;
     public string Answers, Creation;
     public PersonData Interviewed;
 
-    public static InterviewData_i FromJson(string json)
+    public static InterviewData FromJson(string json)
     {
-        return JsonConvert.DeserializeObject<InterviewData_i>(json);
+        return JsonConvert.DeserializeObject<InterviewData>(json);
     }
 }
 
-public class ExerciseData_e
+public class ExerciseData
 {
     public long Id;
     public int Numbers, Times, Duration, Help;
     public bool Didit;
     public string Properties, Creation, Changed;
 
-    public static ExerciseData_e FromJson(string json)
+    public static ExerciseData FromJson(string json)
     {
-        return JsonConvert.DeserializeObject<ExerciseData_e>(json);
+        return JsonConvert.DeserializeObject<ExerciseData>(json);
     }
 }
 
@@ -73,11 +73,11 @@ public class AppsData
 /// <summary>
 /// A case study to store on the server, under the user with that email.
 /// </summary>
-public class CaseStudy2WSi : CaseStudyData
+public class CaseStudy2WS : CaseStudyData
 {
     public string User;
 
-    public CaseStudy2WSi(CaseStudy cs)
+    public CaseStudy2WS(CaseStudy cs)
     {
         User = cs.user;
         Id = cs.id;
@@ -90,7 +90,7 @@ public class CaseStudy2WSi : CaseStudyData
 /// <summary>
 /// An interview to store on the server, under the case study with that server id.
 /// </summary>
-public class Interview2WS : InterviewData_i
+public class Interview2WS : InterviewData
 {
     public long CaseStudyId;
 
@@ -108,7 +108,7 @@ public class Interview2WS : InterviewData_i
 /// <summary>
 /// An exercise to store on the server, under the case study with that server id.
 /// </summary>
-public class Exercise2WS : ExerciseData_e
+public class Exercise2WS : ExerciseData
 {
     public long CaseStudyId;
 

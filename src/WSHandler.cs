@@ -32,7 +32,7 @@ public class WSHandler : MonoBehaviour {
     public bool UploadCS(CaseStudy cs)
     {
         Debug.Log("Commit cs");
-        CaseStudy2WSi cs2WS = new CaseStudy2WSi(cs);
+        CaseStudy2WS cs2WS = new CaseStudy2WS(cs);
         string json = JsonConvert.SerializeObject(cs2WS);
         try
         {
@@ -96,7 +96,7 @@ public class WSHandler : MonoBehaviour {
                 var result = streamReader.ReadToEnd();
                 if (i.id == -1)
                 {
-                    InterviewData_i interviewRet = InterviewData_i.FromJson(result);
+                    InterviewData interviewRet = InterviewData.FromJson(result);
                     i.id = (int)interviewRet.Id;
                     i.updateDB();
                     if (i.interviewed.id == -1)
@@ -139,7 +139,7 @@ public class WSHandler : MonoBehaviour {
                 var result = streamReader.ReadToEnd();
                 if (e.id == -1)
                 {
-                    ExerciseData_e exerciseRet = ExerciseData_e.FromJson(result);
+                    ExerciseData exerciseRet = ExerciseData.FromJson(result);
                     e.id = (int)exerciseRet.Id;
                     e.updateDB();
                 }

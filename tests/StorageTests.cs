@@ -15,8 +15,8 @@ public class StorageTests
             Id = 7, Email = "tree@example.com", Password = "pw", Coordinator = new PersonData { Id = 8, Name = "Co" },
             CaseStudies = new List<CaseStudyData> { new CaseStudyData {
                 Id = 9, Creation = "0", Music = "", Person = new PersonData { Id = 10, Name = "P", Gender = true },
-                Interviews = new List<InterviewData_i> { new InterviewData_i { Id = 11, Rol = 4, Answers = "{}", Creation = "0", Interviewed = new PersonData { Id = 12, Name = "I" } } },
-                Exercises = new List<ExerciseData_e> { new ExerciseData_e { Id = 13, Numbers = 2, Times = 3, Duration = 30, Didit = true, Help = 5, Properties = "TTS1", Creation = "0", Changed = "1" } } } }
+                Interviews = new List<InterviewData> { new InterviewData { Id = 11, Rol = 4, Answers = "{}", Creation = "0", Interviewed = new PersonData { Id = 12, Name = "I" } } },
+                Exercises = new List<ExerciseData> { new ExerciseData { Id = 13, Numbers = 2, Times = 3, Duration = 30, Didit = true, Help = 5, Properties = "TTS1", Creation = "0", Changed = "1" } } } }
         });
         E0_Logic_Main.cUser = null;
         Assert.False(ws.ReadAllFromLocalDB("tree@example.com", "wrong"));
