@@ -48,11 +48,11 @@ public class Logic_Test10 : Logic_Test {
 		orientationState = Input.deviceOrientation.ToString ();
 		// Aspect ratio, for example 1920/1080 gives 1.78; the (float) cast avoids integer division
 		// giving 1.
-		float verticalHeight = (float)Screen.width / Screen.height;
-		float horizontalWidth = cam.orthographicSize * 2;
+		float aspect = (float)Screen.width / Screen.height;
+		float viewHeight = cam.orthographicSize * 2;
 		// Camera view size in world units: an orthographic size of 5 with aspect 1.78 gives a box
 		// of 17.8 by 10, with extents of 8.9 and 5.
-		Bounds bounds = new Bounds(cam.transform.position, new Vector3(horizontalWidth * verticalHeight, horizontalWidth, 0));
+		Bounds bounds = new Bounds(cam.transform.position, new Vector3(viewHeight * aspect, viewHeight, 0));
 
 		// Walls sit just outside the visible edge, pushed out by offset, so the dog can reach the
 		// whole screen.

@@ -40,9 +40,9 @@ public class Logic_Test2 : Logic_Test {
 	private void Start () {
 		// Seeds the orientation so the first frame does not count as a rotation.
 		orientationState = Input.deviceOrientation.ToString ();
-		float verticalHeight = (float)Screen.width / Screen.height;
-		float horizontalWidth = cam.orthographicSize * 2;
-		Bounds bounds = new Bounds(cam.transform.position, new Vector3(horizontalWidth * verticalHeight, horizontalWidth, 0));
+		float aspect = (float)Screen.width / Screen.height;
+		float viewHeight = cam.orthographicSize * 2;
+		Bounds bounds = new Bounds(cam.transform.position, new Vector3(viewHeight * aspect, viewHeight, 0));
 
 		// The borders lie on the XZ plane at a height of 1.25, so screen height maps to Z, unlike
 		// the 2D layout in Logic_Test10.

@@ -49,9 +49,9 @@ public class Logic_Test3 : Logic_Test {
 	private void Start () {
 		// Seeds the orientation so the first frame does not count as a rotation.
 		orientationState = Input.deviceOrientation.ToString ();
-		float verticalHeight = (float)Screen.width / Screen.height;
-		float horizontalWidth = cam.orthographicSize * 2;
-		Bounds bounds = new Bounds(cam.transform.position, new Vector3(horizontalWidth * verticalHeight, horizontalWidth, 0));
+		float aspect = (float)Screen.width / Screen.height;
+		float viewHeight = cam.orthographicSize * 2;
+		Bounds bounds = new Bounds(cam.transform.position, new Vector3(viewHeight * aspect, viewHeight, 0));
 
 		xBorderMin.position = new Vector3 (-bounds.extents.x - offset, 1.25f, 0);
 		xBorderMax.position = new Vector3 (bounds.extents.x + offset, 1.25f, 0);

@@ -17,7 +17,7 @@ public class Logic_Test6 : Logic_Test {
 
 
 	/***** extra *****/
-	private float touchSliderTimes, touchHorizontalTimes, touchVerticalTimes, touchCylinderTImes;
+	private float touchSliderTimes, touchHorizontalTimes, touchVerticalTimes, touchCylinderTimes;
 	private float endHorizontal, endVertical, endCylinder;
 	private float slideAndEndsTimes, slideButNoEndsTimes;
 	private float outTouchTimes;
@@ -48,7 +48,7 @@ public class Logic_Test6 : Logic_Test {
 		PlayerPrefs.SetInt("EndGame", 6);
 
 		if (E0_Logic_Main.cEx != null) {
-			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + touchHorizontalTimes + "|TTGC" + endHorizontal + "|TTGD" + touchVerticalTimes + "|TTGE" + endVertical + "|TTGF" + touchCylinderTImes + "|TTGG" + endCylinder;
+			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + touchHorizontalTimes + "|TTGC" + endHorizontal + "|TTGD" + touchVerticalTimes + "|TTGE" + endVertical + "|TTGF" + touchCylinderTimes + "|TTGG" + endCylinder;
 			E0_Logic_Main.cEx.didit = true;
 			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
@@ -217,20 +217,20 @@ public class Logic_Test6 : Logic_Test {
 					if (slidersList[listCont].GetChild (0).GetComponent<RectTransform>().localRotation.eulerAngles.z < 95) {
 						touchSliderTimes += 1;
 						slidersList[listCont].GetChild (0).GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, -270);
-						touchCylinderTImes += 1;
+						touchCylinderTimes += 1;
 					} else {
 						if (!resetSlider3) {
 							slideButNoEndsTimes += 1;
 						}
 						slidersList[listCont].GetChild (0).GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, -270);
-						touchCylinderTImes += 1;
+						touchCylinderTimes += 1;
 					}
 				} else {
 					if (!resetSlider3) {
 						slideButNoEndsTimes += 1;
 					}
 					slidersList[listCont].GetChild (0).GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, -270);
-					touchCylinderTImes += 1;
+					touchCylinderTimes += 1;
 				}
 			}
 			break;

@@ -20,14 +20,14 @@ public class Logic_Test7 : Logic_Test {
 	private string orientationState; 
 	private DeviceOrientation correctOrientation;
 
-	private Vector3 v1;
+	private Vector3 quarterTurn;
 	private float scrollAnimSpeed = 0.0005f;
 
 	private float sTime;
 
 	// Use this for initialization
 	void Start () {
-		v1 = new Vector3 (0, 0, 90);
+		quarterTurn = new Vector3 (0, 0, 90);
 		sTime = initTime;
 		// Four equal parts, so with duration 40 each part lasts 10 seconds; cont counts the part
 		// changes, 0 to 3.
@@ -79,7 +79,7 @@ public class Logic_Test7 : Logic_Test {
 			// Parts 1 and 3 turn the panel -90 degrees about z and expect LandscapeRight; parts 0
 			// and 2 are upright and expect Portrait.
 			if (cont == 1 || cont == 3){
-				trainPanel.rotation = Quaternion.Euler (-v1);
+				trainPanel.rotation = Quaternion.Euler (-quarterTurn);
 				correctOrientation = DeviceOrientation.LandscapeRight;
 			}else{
 				trainPanel.rotation = Quaternion.Euler (Vector3.zero);

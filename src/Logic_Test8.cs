@@ -7,7 +7,7 @@ public class Logic_Test8 : Logic_Test {
 	[Header ("Test8 params")]
 	public Transform parentVolImages;
 
-	private float volCont;
+	private float volStep;
 	private float vol;
 	private float volMax;
 
@@ -37,7 +37,7 @@ public class Logic_Test8 : Logic_Test {
 		volMax = 1.0f;
 		vol = aS.volume;
 		// Ten volume steps of 0.1 between 0 and volMax.
-		volCont = volMax/10f;
+		volStep = volMax/10f;
 
 		// Every bar starts lit; CheckVolume brings them in line with vol on the first press.
 		for (int i = 0; i < parentVolImages.childCount; i++) {
@@ -102,7 +102,7 @@ public class Logic_Test8 : Logic_Test {
 		touchSoftUp++;
 
 		if (vol < 1) {
-			vol += volCont;
+			vol += volStep;
 			realUpVol++;
 			// Clamp so vol never exceeds 1 and at most ten bars are lit.
 			if (vol > 1)
@@ -121,7 +121,7 @@ public class Logic_Test8 : Logic_Test {
 			return;
 		touchSoftDown++;
 		if (vol > 0) {
-			vol -= volCont;
+			vol -= volStep;
 			realDownVol++;
 		} else {
 			vol = 0;
