@@ -80,7 +80,7 @@ public class Logic_Test11 : ImagePicker {
         // The picker reports back by GameObject name, so this object's name must stay unique in
         // the scene.
         this.data.gameObject = this.gameObject.name;
-        this.data.callback = new ImageResultFunc (this.ImagePickerCallback);
+        this.data.callback = this.ImagePickerCallback;
 		
 		this.GetImage ();
 	}

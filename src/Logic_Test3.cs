@@ -60,7 +60,7 @@ public class Logic_Test3 : Logic_Test {
 		zBorderMax.position = new Vector3 (0, 1.25f, bounds.extents.y + offset);
 
 		// One big ball is placed at the start so there is something to tap right away.
-		GameObject go = Instantiate (steelObj, new Vector3 (-0.5f, spawnHeight, 0.5f), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate (steelObj, new Vector3 (-0.5f, spawnHeight, 0.5f), Quaternion.identity);
 		go.SetActive (true);
 	}
 
@@ -117,7 +117,7 @@ public class Logic_Test3 : Logic_Test {
 		if (Physics.Raycast(ray, out hitInfo)) {
 			// Tags and names are checked separately, so one hit can match more than one branch.
 			if (hitInfo.transform.name == "Plane") {
-				GameObject go = Instantiate (steelObj, new Vector3(hitInfo.point.x, spawnHeight, hitInfo.point.z), Quaternion.identity) as GameObject;
+				GameObject go = Instantiate (steelObj, new Vector3(hitInfo.point.x, spawnHeight, hitInfo.point.z), Quaternion.identity);
 				go.SetActive (true);
 			}
 
@@ -130,19 +130,19 @@ public class Logic_Test3 : Logic_Test {
 
 				// The four children go out diagonally from the hit point, one per quadrant, and
 				// spawnObjs needs at least 4 entries.
-				GameObject go = Instantiate (spawnObjs[0], new Vector3(hitInfo.point.x + spawnOffset, spawnHeight, hitInfo.point.z + spawnOffset), Quaternion.identity) as GameObject;
+				GameObject go = Instantiate (spawnObjs[0], new Vector3(hitInfo.point.x + spawnOffset, spawnHeight, hitInfo.point.z + spawnOffset), Quaternion.identity);
 				go.GetComponent<Rigidbody> ().velocity = new Vector3 (spawnForce, 0, spawnForce);
 				go.SetActive (true);
 
-				go = Instantiate (spawnObjs[1], new Vector3(hitInfo.point.x + spawnOffset, spawnHeight, hitInfo.point.z - spawnOffset), Quaternion.Euler(90, 0, 0)) as GameObject;
+				go = Instantiate (spawnObjs[1], new Vector3(hitInfo.point.x + spawnOffset, spawnHeight, hitInfo.point.z - spawnOffset), Quaternion.Euler(90, 0, 0));
 				go.GetComponent<Rigidbody> ().velocity = new Vector3 (spawnForce, 0, -spawnForce);
 				go.SetActive (true);
 
-				go = Instantiate (spawnObjs[2], new Vector3(hitInfo.point.x - spawnOffset, spawnHeight, hitInfo.point.z - spawnOffset), Quaternion.identity) as GameObject;
+				go = Instantiate (spawnObjs[2], new Vector3(hitInfo.point.x - spawnOffset, spawnHeight, hitInfo.point.z - spawnOffset), Quaternion.identity);
 				go.GetComponent<Rigidbody> ().velocity = new Vector3 (-spawnForce, 0, -spawnForce);
 				go.SetActive (true);
 
-				go = Instantiate (spawnObjs[3], new Vector3(hitInfo.point.x - spawnOffset, spawnHeight, hitInfo.point.z + spawnOffset), Quaternion.identity) as GameObject;
+				go = Instantiate (spawnObjs[3], new Vector3(hitInfo.point.x - spawnOffset, spawnHeight, hitInfo.point.z + spawnOffset), Quaternion.identity);
 				go.GetComponent<Rigidbody> ().velocity = new Vector3 (-spawnForce, 0, spawnForce);
 				go.SetActive (true);
 			}

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -280,8 +279,6 @@ public class WSHandler : MonoBehaviour {
                     return 1;
                 }
 
-                JObject jObject = JObject.Parse(result);
-
                 dataParser = UserData.FromJson(result);
                 InsertAllToLocalDB(dataParser);
             }
@@ -319,8 +316,6 @@ public class WSHandler : MonoBehaviour {
                 {
                     return 0;
                 }
-
-                JObject jObject = JObject.Parse(result);
 
                 dataParser = UserData.FromJson(result);
                 InsertAllToLocalDB(dataParser);
