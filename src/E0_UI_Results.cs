@@ -80,8 +80,8 @@ public class E0_UI_Results : MonoBehaviour
     public void NextCat()
     {
         int tmpInt = (int)catState;
-        // 7 is the last of the 8 categories; navigation stops at both ends instead of wrapping.
-        if (tmpInt < 7)
+        // EMO is the last of the 8 categories; navigation stops at both ends instead of wrapping.
+        if (tmpInt < (int)CatState.EMO)
         {
             tmpInt++;
         }else

@@ -101,8 +101,8 @@ public class E0_UI_Test : MonoBehaviour
 
     public void LoadTest(int n)
     {
-        // 3 is States.test, so the app reopens on this screen after the test scene.
-        PlayerPrefs.SetInt("State", 3);
+        // The app reopens on this screen after the test scene.
+        PlayerPrefs.SetInt("State", (int)E0_UI_Main.States.test);
         // Tests are numbered from 1 in the UI and scenes, but exercises store them from 0.
         int numberSelected = (n - 1);
 

@@ -56,7 +56,7 @@ public class Logic_Test : MonoBehaviour
 		if(Time.time - initTime >= duration){
             MyActions();
             PlayEnd ();
-            Invoke("ReturnTablet", 3f);
+            Invoke("ReturnTablet", bipTime);
             ended = true;
 		}
 	}
