@@ -31,8 +31,7 @@ public class Logic_Test10 : Logic_Test {
 			// counted but not written here.
 			E0_Logic_Main.cEx.properties = "TTS" + totalTouchTimes + "|TTGA" + rotatedTimes + "|TTGB" + touchDogTimes + "|TTGC" + dogColWallTimes + "|TTGD" + touchWallTimes + "|TTGE" + touchBoneTimes;
 			E0_Logic_Main.cEx.didit = true;
-			// Milliseconds since the Unix epoch, taken from local time, so the stored value is
-			// shifted by the local UTC offset.
+			// Milliseconds since the Unix epoch, in UTC.
 			E0_Logic_Main.cEx.changed = System.DateTime.UtcNow.Subtract(new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds.ToString ();
 			E0_Logic_Main.cEx.updateDB();
 		}

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class Logic_Test2 : Logic_Test {
 	public Camera cam;
-	[Header("Test45 params")]
+	[Header("Test2 params")]
 	public Transform xBorderMin;
 	public Transform xBorderMax;
 	public Transform zBorderMin;

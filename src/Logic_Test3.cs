@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class Logic_Test3 : Logic_Test {
 	public Camera cam;
-	[Header("Test45 params")]
+	[Header("Test3 params")]
 	public Transform xBorderMin;
 	public Transform xBorderMax;
 	public Transform zBorderMin;

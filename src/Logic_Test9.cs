@@ -4,7 +4,7 @@ using System;
 
 public class Logic_Test9 : Logic_Test {
 
-	[Header ("Test8 params")]
+	[Header ("Test9 params")]
 	public ScrollRect sR;
 	private RectTransform musicImage;
 
