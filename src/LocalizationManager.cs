@@ -39,10 +39,10 @@ public class LocalizationManager : MonoBehaviour {
 		// First two letters of the SystemLanguage name: English gives "En", so the file loaded is
 		// "localizedText_En".
 		lang = Application.systemLanguage.ToString ().Substring (0, 2);
-		GetPlatform( "localizedText_" + lang);
+		LoadLanguageFile( "localizedText_" + lang);
 	}
 
-	void GetPlatform(string fileName){
+	void LoadLanguageFile(string fileName){
 		if (Application.isEditor) {
 			TextAsset jsonFile = Resources.Load<TextAsset> (fileName);
 			if (jsonFile != null) {
