@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UniWebViewNamespace;
 
 public class UniWebView : MonoBehaviour
 {
@@ -68,11 +67,8 @@ public static class UniWebViewHelper
     }
 }
 
-namespace UniWebViewNamespace
+public class UniWebViewNativeResultPayload
 {
-    public class UniWebViewNativeResultPayload
-    {
-        public string resultCode;
-        public string data;
-    }
+    public string resultCode;
+    public string data;
 }
