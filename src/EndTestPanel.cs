@@ -51,7 +51,7 @@ public class EndTestPanel : MonoBehaviour
             {
                 e.help = 5;
             }
-        }else if(togVHelp.isOn && togVHelp.isOn)
+        }else if(togPHelp.isOn && togVHelp.isOn)
         {
             if(togBegin1.isOn && togBegin2.isOn)
             {
